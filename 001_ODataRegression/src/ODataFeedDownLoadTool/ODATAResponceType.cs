@@ -1,0 +1,4 @@
+namespace ODataFeedDownLoadTool
+{
+    public enum ODATAResponceType { Metadata, Feed, Entry, Property, PropertyValue, None };
+}

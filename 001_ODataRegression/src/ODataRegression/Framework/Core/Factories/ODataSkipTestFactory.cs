@@ -1,0 +1,42 @@
+using System.Collections.Generic;
+using ODataRegression.Framework.Core.TestOM;
+using ODataRegression.Framework.Core.Shared;
+using ODataRegression.Framework.Core.MetaDataOM;
+using ODataRegression.Framework.Core.Factories;
+
+namespace ODataRegression.Framework.Core.Factories
+{
+    public class ODataSkipTestFactory : ODataTestFactoryBase
+    {
+        public override List<ODataTest> CreateTestList()
+        {
+
+            EntityBaseURL = entitySet.URL;
+
+            QueryURLBase = EntityBaseURL + "?$skip=1";
+
+
+            testName = ODataTestNames.Skip;
+
+            testTile = "Verify that $skip is working for selected entity";
+
+
+            if (ISAvtiveTest)
+            {
+                FinalQueryURL = QueryURLBase + "&$top=1";
+
+                FinalQueryURL = URLMappers.ApplyConfigMappingActions(FinalQueryURL);
+
+                base.CreateTestList();
+            }
+
+
+            return testList;
+
+        }
+        public ODataSkipTestFactory(string serviceRoot, string ServiceName, ODataEntitySet entityset)
+            : base(serviceRoot, ServiceName, entityset)
+        {
+        }
+    }
+}

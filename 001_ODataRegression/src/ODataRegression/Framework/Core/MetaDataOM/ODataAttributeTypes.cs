@@ -1,0 +1,7 @@
+namespace ODataRegression.Framework.Core.MetaDataOM
+{
+    internal enum ODataAttributeTypes
+    {
+        href
+    }
+}

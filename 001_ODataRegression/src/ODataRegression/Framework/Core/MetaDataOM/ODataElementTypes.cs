@@ -1,0 +1,9 @@
+namespace ODataRegression.Framework.Core.MetaDataOM
+{
+    internal enum ODataElementTypes
+    {
+        service,
+        workspace,
+        collection
+    }
+}

@@ -1,0 +1,6 @@
+namespace ODataRegression.Framework.Core.MetaDataOM
+{
+    class ODataServiceOperation
+    {
+    }
+}

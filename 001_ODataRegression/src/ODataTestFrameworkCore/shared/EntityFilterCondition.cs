@@ -1,0 +1,8 @@
+namespace ODataTestFrameworkCore.shared
+{
+    internal enum EntityFilterCondition
+    {
+        Include,
+        Exclude
+    }
+}
