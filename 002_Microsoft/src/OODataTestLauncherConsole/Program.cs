@@ -31,8 +31,8 @@ namespace OODataTestLauncherConsole
             string finalExcelReportFile = null;
             // Check if we need to move result files to a network share
             string resultNetworkPath = null;
-            if (TestConfigReader.TestResultSettings.ContainsKey(TestResultSettingsTypes.testResultFolder))
-                resultNetworkPath = TestConfigReader.TestResultSettings[TestResultSettingsTypes.testResultFolder];                
+            if (TestConfigReader.TestResultSettings.ContainsKey(TestResultSettingsTypes.LogFileDropLocation))
+                resultNetworkPath = TestConfigReader.TestResultSettings[TestResultSettingsTypes.LogFileDropLocation];                
 
             if (!string.IsNullOrEmpty(resultNetworkPath))
             {
@@ -49,9 +49,9 @@ namespace OODataTestLauncherConsole
             // Raise email alert with results
             if (finalExcelReportFile != null)
             {
-                if (TestConfigReader.TestResultSettings.ContainsKey(TestResultSettingsTypes.emailResult))
+                if (TestConfigReader.TestResultSettings.ContainsKey(TestResultSettingsTypes.EmailSubscriptionAliases))
                 {
-                    ODataTestLauncherConsole.ProgramHelper.RaiseEmailAlert(finalExcelReportFile, TestConfigReader.TestResultSettings[TestResultSettingsTypes.emailResult]);
+                    ODataTestLauncherConsole.ProgramHelper.RaiseEmailAlert(finalExcelReportFile, TestConfigReader.TestResultSettings[TestResultSettingsTypes.EmailSubscriptionAliases]);
                 }
             }
         }

@@ -60,7 +60,7 @@ namespace ODataTestLauncherUI
             // runs.
             if (!String.IsNullOrEmpty(this.cmbTestConfigList.Text))
             {
-                String path = Path.Combine(Environment.CurrentDirectory, "ODataServiceRegressionTestToolConsole");
+                String path = Path.Combine(Environment.CurrentDirectory, "ODataServiceRegressionTestToolConsole.exe");
                 // Only the file name is passed as the argument, for example
                 // Northwind.Public.TestConfig.xml, not its full path.
                 System.Diagnostics.Process process = System.Diagnostics.Process.Start(path, this.cmbTestConfigList.Text);

@@ -11,7 +11,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Web;
 using ODataRegression.Framework.Core.Shared;
-using ODataRegression.Framework.Core.TestCaseManager;
 using System.Xml.Linq;
 
 namespace ODataRegression.Framework.Core.MetaDataOM

@@ -80,7 +80,7 @@ namespace ODataRegression.Framework.Core.Shared
         /// <param name="statusCode">http status code</param>
         /// <param name="expection">excpetion if any</param>
         /// <param name="webResp">http responce</param>
-        public ODataTestResult(DateTime startTime, DateTime EndTIme, string statusCode, Exception expection,HttpWebResponse webResp)
+        public ODataTestResult(DateTime startTime, DateTime EndTIme, string statusCode, Exception expection,HttpWebResponse webResp = null)
         {
             // startTime differs from the field name by case, so no "this." is needed here.
             StartTime = startTime;

@@ -64,5 +64,8 @@ namespace Microsoft.Office.Interop.Excel{
 			get;
 		}
 
+		[DispId(6), MethodImpl(MethodImplOptions.PreserveSig)]
+		void set_Value([In, Optional, MarshalAs(UnmanagedType.Struct)] object RangeValueDataType, [In, Optional, MarshalAs(UnmanagedType.Struct)] object value);
+
 	}
 }
