@@ -66,6 +66,7 @@ namespace ODataServiceStandIn
         {
             HttpListenerResponse response = context.Response;
             string body;
+            Console.WriteLine(context.Request.HttpMethod + " " + context.Request.RawUrl);
             try
             {
                 string path = Uri.UnescapeDataString(context.Request.Url.AbsolutePath.Substring(new Uri(root).AbsolutePath.Length));
