@@ -19,8 +19,6 @@ namespace ODataRegression.Framework.Core.Shared
     {
         private Logger logger;
 
-        private List<ODataTest> tests = new List<ODataTest>();
-
         /// <summary>
         /// one entry per test run, filled by the worker threads
         /// </summary>
@@ -47,6 +45,7 @@ namespace ODataRegression.Framework.Core.Shared
             startTime = DateTime.Now;
             logger.LogInformation("Test run started: " + TestConfigReader.ServicesEndPoints.Count + " service(s)");
 
+            List<ODataTest> tests = new List<ODataTest>();
             foreach (XmlNode serviceNode in TestConfigReader.ServicesEndPoints)
             {
                 if (serviceNode.NodeType != XmlNodeType.Element)
