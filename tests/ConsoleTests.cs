@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using System.Linq;
 using System.Xml.Linq;
@@ -170,6 +171,19 @@ namespace ODataServiceRegressionTestTool.Tests
             Assert.StartsWith("To: ops@example.org; qa@example.org", mail);
             Assert.Contains("Subject: Execution '" + Path.GetFileName(xml) + "' Status Passed15.00%", mail);
             Assert.Contains("Execution Summary Total=20, Passed=3, Failed=17", mail);
+
+            // a report that cannot be written (a folder holds its name): the XML still moves and the summary is still mailed
+            for (int second = 0; second < 120; second++)
+            {
+                Directory.CreateDirectory(folder.Combine("TestResults/NoReport.TestResult." + DateTime.Now.AddSeconds(second).ToString("yyyyMMddTHHmmss") + ".xml.xlsx"));
+            }
+            folder.RunConsole(folder.WriteConfig("NoReport", service.Root, "<Top>true</Top>", "EntityFilterCondition=\"Include\" EntityFilter=\"Shippers\"",
+                resultSettings: "<LogFileDropLocation>" + drop + "</LogFileDropLocation><EmailSubscriptionAliases>ops@example.org</EmailSubscriptionAliases>"));
+
+            string noReport = Directory.GetFiles(drop, "NoReport.TestResult.*.xml").Single();
+            Assert.False(File.Exists(noReport + ".xlsx"));
+            Assert.Contains(Directory.GetFiles(folder.Combine("Outbox")).Select(File.ReadAllText),
+                text => text.Contains("Subject: Execution '" + Path.GetFileName(noReport) + "' Status Passed100.00%"));
         }
 
         [Fact]

@@ -70,6 +70,11 @@ namespace ODataServiceRegressionTestTool.Tests
         [Fact]
         public void StartListsTheConfigsAndTheResults()
         {
+            // before the first run there is no result folder: the window still opens, with no results
+            Directory.Delete(folder.Combine("TestResults"));
+            WithForm(form => Assert.Empty(Control<CheckedListBox>(form, "lbResultFiles").Items));
+            Directory.CreateDirectory(folder.Combine("TestResults"));
+
             folder.WriteConfig("First", service.Root, string.Empty);
             folder.WriteConfig("Second", service.Root, string.Empty);
             File.WriteAllText(folder.Combine("TestConfigs/notes.xml"), "<notes />");

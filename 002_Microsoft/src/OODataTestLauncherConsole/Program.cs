@@ -37,11 +37,10 @@ namespace OODataTestLauncherConsole
             if (!string.IsNullOrEmpty(resultNetworkPath))
             {
                 FileInfo fileInfo = new FileInfo(outXMLFileName);
-                finalExcelReportFile = outXMLFileName + ".xlsx";
+                finalExcelReportFile = Path.Combine(resultNetworkPath, fileInfo.Name + ".xlsx");
                 File.Move(outXMLFileName, Path.Combine(resultNetworkPath, fileInfo.Name));
                 if(reportCreated)
                 {
-                    finalExcelReportFile = Path.Combine(resultNetworkPath, fileInfo.Name + ".xlsx");
                     File.Move(outXMLFileName +".xlsx", finalExcelReportFile);
                 }
             }

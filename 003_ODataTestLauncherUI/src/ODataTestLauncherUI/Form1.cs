@@ -82,6 +82,11 @@ namespace ODataTestLauncherUI
         {
             this.lbResultFiles.Items.Clear();
 
+            // Before the first run there is no result folder, and so nothing to list.
+            if (!Directory.Exists(this.TestResultFolder.FullName))
+            {
+                return;
+            }
             foreach (FileInfo f in this.TestResultFolder.GetFiles("*TestResult*", SearchOption.TopDirectoryOnly))
             {
                 this.lbResultFiles.Items.Add(f);
@@ -95,9 +100,10 @@ namespace ODataTestLauncherUI
                 if (p.HasExited)
                 {
                     this.ReFreshUI();
-                    // Break right after Remove, because changing the list during foreach would
+                    // Break once it is removed, because changing the list during foreach would
                     // throw; if two engines exit together, the second is removed on the next tick.
                     this.TestEngineConsoles.Remove(p);
+                    p.Dispose();
                     break;
                 }
             }

@@ -50,18 +50,23 @@ namespace ODataTestFrameworkCore.shared
 
         public void Dispose()
         {
-            if (app != null && wbWorkbook != null)
+            try
             {
-                wbWorkbook.SaveAs(outputFileName, Missing.Value, Missing.Value,
-                    Missing.Value, Missing.Value, Missing.Value,
-                    Excel.XlSaveAsAccessMode.xlNoChange,
-                    Missing.Value, Missing.Value,
-                    Missing.Value, Missing.Value, Missing.Value);
+                if (app != null && wbWorkbook != null)
+                {
+                    wbWorkbook.SaveAs(outputFileName, Missing.Value, Missing.Value,
+                        Missing.Value, Missing.Value, Missing.Value,
+                        Excel.XlSaveAsAccessMode.xlNoChange,
+                        Missing.Value, Missing.Value,
+                        Missing.Value, Missing.Value, Missing.Value);
 
-                wbWorkbook.Close(Missing.Value, Missing.Value, Missing.Value);
+                    wbWorkbook.Close(Missing.Value, Missing.Value, Missing.Value);
+                }
             }
-
-            app.Quit();
+            finally
+            {
+                app.Quit();
+            }
         }
     }
 }

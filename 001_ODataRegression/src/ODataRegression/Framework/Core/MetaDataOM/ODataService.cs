@@ -87,12 +87,11 @@ namespace ODataRegression.Framework.Core.MetaDataOM
 
             if (testResult.expection == null)
             {
+                using (testResult.webResp)
                 using (XmlReader reader = System.Xml.XmlReader.Create(testResult.webResp.GetResponseStream()))
                 {
                     serviceMetadata = XElement.Load(reader);
                 }
-
-                testResult.webResp.Close();
 
                 testResult = null;
 
@@ -101,12 +100,11 @@ namespace ODataRegression.Framework.Core.MetaDataOM
                 if (testResult.expection == null)
                 {
 
+                    using (testResult.webResp)
                     using (XmlReader reader = System.Xml.XmlReader.Create(testResult.webResp.GetResponseStream()))
                     {
                         entitySetCollection = GetEntityCollection(reader);
                     }
-
-                    testResult.webResp.Close();
                 }
                 else
                 {

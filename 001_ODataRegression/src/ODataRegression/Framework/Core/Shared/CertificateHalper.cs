@@ -1,9 +1,9 @@
 /*
  * Looks up client certificates in the current user's personal store, the store that X509Store
  * opens for a StoreLocation alone. GetClientCertificate caches its first successful match in the
- * static userCert. After that, later calls return the same certificate whatever username they
- * pass. GetClientCertificates opens the store again and returns its whole collection on every
- * call.
+ * static userCert. Later calls for the same username return it; a call for another username
+ * searches the store again. GetClientCertificates opens the store again and returns its whole
+ * collection on every call.
  */
 using System.Security.Cryptography.X509Certificates;
 
@@ -26,9 +26,10 @@ namespace ODataRegression.Framework.Core.Shared
         /// <returns>returns the A509 certificate</returns>
         public static X509Certificate GetClientCertificate(string username)
         {
-            // While nothing has been found, each call searches the store again.
-            if (userCert == null)
+            // While nothing has been found for this username, each call searches the store again.
+            if (userCert == null || userCert.Subject != "CN=" + username)
             {
+                userCert = null;
                 X509Store store = new X509Store(StoreLocation.CurrentUser);
                 store.Open(OpenFlags.ReadOnly);
 

@@ -39,8 +39,8 @@ namespace ODataRegression.Framework.Core.Shared
                     lEx=feedReader.SaveAsText(fileName, '|');
                     StartTime = feedReader.StartTime;
                     EndTime = feedReader.EndTime;
-                    Status = "OK";
-                    tr = new ODataTestResult(StartTime,EndTime,"OK", lEx);
+                    Status = lEx == null ? "OK" : "ERROR";
+                    tr = new ODataTestResult(StartTime,EndTime,Status, lEx);
                     ResponceText = string.Format("Download completed , RowCount={0} ,PageCount={1} LogFileName={2}" , 
                         feedReader.TotalDataRows,
                         feedReader.TotalPages, 
@@ -133,8 +133,10 @@ namespace ODataRegression.Framework.Core.Shared
            
             }
             responce = (HttpWebResponse)webrequest.GetResponse();
-            StreamReader rdr = new StreamReader(responce.GetResponseStream());
-            content = rdr.ReadToEnd();
+            using (StreamReader rdr = new StreamReader(responce.GetResponseStream()))
+            {
+                content = rdr.ReadToEnd();
+            }
             responce.Close();
             return content;
         }
