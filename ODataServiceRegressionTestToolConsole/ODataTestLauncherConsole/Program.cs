@@ -3,7 +3,7 @@ using System.Configuration;
 using System.IO;
 using ODataRegression.Framework.Core.Shared;
 
-namespace OODataTestLauncherConsole
+namespace ODataTestLauncherConsole
 {
     public class Program
     {
