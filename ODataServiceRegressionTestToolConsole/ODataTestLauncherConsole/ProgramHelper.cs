@@ -54,15 +54,15 @@ namespace ODataTestLauncherConsole
             {
                 using (ExcelHelper helper = new ExcelHelper(outputExcelFileName))
                 {
-                    Microsoft.Office.Interop.Excel.Range celll = null;
+                    Microsoft.Office.Interop.Excel.Range cell = null;
                     int cursorLeft = Console.CursorLeft;
                     int cursorTop = Console.CursorTop;
 
                     // Write Execution Summary Attributes to First Row of Excel
                     for (int j = 0; j < ExecutionSummaryAttr.Attributes.Count; j++)
                     {
-                        celll=helper.SetCell(ExecutionSummaryAttr.Attributes[j].Name + "=" + ExecutionSummaryAttr.Attributes[j].Value, 1, j + 1, 1);
-                        celll.Interior.ColorIndex = 18;
+                        cell=helper.SetCell(ExecutionSummaryAttr.Attributes[j].Name + "=" + ExecutionSummaryAttr.Attributes[j].Value, 1, j + 1, 1);
+                        cell.Interior.ColorIndex = 18;
                     }
 
                     // write TestName as Headers
@@ -72,17 +72,17 @@ namespace ODataTestLauncherConsole
                         {
                             if (i == 0)
                            {
-                             celll=  helper.SetCell(resultNodeList[i].Attributes[j].Name, i + 1, j + 1, 2);
-                             celll.Interior.ColorIndex = 16;
+                             cell=  helper.SetCell(resultNodeList[i].Attributes[j].Name, i + 1, j + 1, 2);
+                             cell.Interior.ColorIndex = 16;
                             }
-                                celll=helper.SetCell(resultNodeList[i].Attributes[j].Value, i + 2, j + 1, 2);
+                                cell=helper.SetCell(resultNodeList[i].Attributes[j].Value, i + 2, j + 1, 2);
 
                             // Create HyperLink for QueryURL column
                                 if (resultNodeList[i].Attributes[j].Name == "QueryURL")
                                 {
                                     try
                                     {
-                                        celll.Hyperlinks.Add(celll, resultNodeList[i].Attributes[j].Value, Type.Missing, Type.Missing, Type.Missing);
+                                        cell.Hyperlinks.Add(cell, resultNodeList[i].Attributes[j].Value, Type.Missing, Type.Missing, Type.Missing);
                                     }
                                     catch (Exception) { }
                                 }
@@ -90,7 +90,7 @@ namespace ODataTestLauncherConsole
                         Console.SetCursorPosition(cursorLeft, cursorTop);
                         Console.Write(string.Format("Generating Excel Report : {0:0.00}%    ", (double)i / (double)resultNodeList.Count * 100));
                     }
-                    celll.Worksheet.Rows.RowHeight = 15;
+                    cell.Worksheet.Rows.RowHeight = 15;
                 }
 
 

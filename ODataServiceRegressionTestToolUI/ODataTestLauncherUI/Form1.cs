@@ -17,7 +17,7 @@ namespace ODataTestLauncherUI
     {
         private String TestConfigFolderName = "TestConfigs";
         /// <summary>
-        /// Initialized before the constructor body runs, so the ReFreshUI call there can already
+        /// Initialized before the constructor body runs, so the RefreshUI call there can already
         /// read it.
         /// </summary>
         private DirectoryInfo TestResultFolder = new System.IO.DirectoryInfo
@@ -27,7 +27,7 @@ namespace ODataTestLauncherUI
         public Form1()
         {
             InitializeComponent();
-            this.ReFreshUI();
+            this.RefreshUI();
         }
 
         private void Form1_Load(object sender, EventArgs e)
@@ -78,7 +78,7 @@ namespace ODataTestLauncherUI
 
         }
 
-        private void ReFreshUI()
+        private void RefreshUI()
         {
             this.lbResultFiles.Items.Clear();
 
@@ -99,7 +99,7 @@ namespace ODataTestLauncherUI
             {
                 if (p.HasExited)
                 {
-                    this.ReFreshUI();
+                    this.RefreshUI();
                     // Break once it is removed, because changing the list during foreach would
                     // throw; if two engines exit together, the second is removed on the next tick.
                     this.TestEngineConsoles.Remove(p);

@@ -17,10 +17,10 @@ namespace ODataRegression.Framework.Core.Factories
 
             testName = ODataTestNames.Count;
 
-            testTile = "Verify the $Count is working for selected collection";
+            testTitle = "Verify the $Count is working for selected collection";
 
 
-            if (ISAvtiveTest)
+            if (IsActiveTest)
             {
                 FinalQueryURL = URLMappers.ApplyConfigMappingActions(FinalQueryURL);
                 base.CreateTestList();

@@ -16,9 +16,9 @@ namespace ODataRegression.Framework.Core.Factories
 
             testName = ODataTestNames.DownloadAllRecords;
 
-            testTile = "Verify that all records can be downloaded without any error.";
+            testTitle = "Verify that all records can be downloaded without any error.";
 
-            if (ISAvtiveTest)
+            if (IsActiveTest)
             {
                 FinalQueryURL = QueryURLBase;
 

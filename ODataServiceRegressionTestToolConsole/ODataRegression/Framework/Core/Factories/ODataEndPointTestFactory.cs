@@ -23,12 +23,12 @@ namespace ODataRegression.Framework.Core.Factories
         public override List<ODataTest> CreateTestList()
         {
             testName = Shared.ODataTestNames.EndPointTest;
-            testTile = "Verify the Service End Point is working for selected collection";
+            testTitle = "Verify the Service End Point is working for selected collection";
 
             // The root URL is used exactly as given and is not passed through URLMappers.
             FinalQueryURL = serviceRoot;
 
-            if (ISAvtiveTest)
+            if (IsActiveTest)
             {
                 // Only a factory created with a null entity set adds this test.
                 if (entitySet == null)

@@ -18,11 +18,11 @@ namespace ODataRegression.Framework.Core.Factories
 
             testName = ODataTestNames.Filter;
 
-            testTile = "Verify that $filter is working for selected entity";
+            testTitle = "Verify that $filter is working for selected entity";
 
             Dictionary<string, string> testedFilters = new Dictionary<string, string>();
 
-            if (ISAvtiveTest)
+            if (IsActiveTest)
             {
                 QueryURLBase = URLMappers.ApplyConfigMappingActions(QueryURLBase);
 
@@ -30,17 +30,17 @@ namespace ODataRegression.Framework.Core.Factories
 
 
 
-                string finalUr;
+                string filterOption;
 
                 foreach (ODataEntityProperty item in entitySet.Entity.Properties)
                 {
                     if (QueryURLBase.Contains("$filter"))
                     {
-                        finalUr = QueryURLBase.Substring(QueryURLBase.IndexOf("$filter"));
+                        filterOption = QueryURLBase.Substring(QueryURLBase.IndexOf("$filter"));
 
-                        finalUr = finalUr.Split(new char[] { '&' })[0];
+                        filterOption = filterOption.Split(new char[] { '&' })[0];
 
-                        FinalQueryURL = QueryURLBase.Replace(finalUr, finalUr + " and " + item.Name + " ne null ") + "&$top=1";
+                        FinalQueryURL = QueryURLBase.Replace(filterOption, filterOption + " and " + item.Name + " ne null ") + "&$top=1";
                     }
                     else
                     {

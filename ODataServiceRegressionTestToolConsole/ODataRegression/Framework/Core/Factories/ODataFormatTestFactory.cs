@@ -25,9 +25,9 @@ namespace ODataRegression.Framework.Core.Factories
             EntityBaseURL = entitySet.URL;
             QueryURLBase = EntityBaseURL;
             testName = Shared.ODataTestNames.Format;
-            testTile = "Verify that $format=txt/MQ/NAS query is working for selected entity";
+            testTitle = "Verify that $format=txt/MQ/NAS query is working for selected entity";
 
-            if (ISAvtiveTest)
+            if (IsActiveTest)
             {
                 // verificationToken is cleared before any variant is added.
                 verificationToken = null;

@@ -26,10 +26,10 @@ namespace ODataRegression.Framework.Core.Factories
             // Because inlinecount is always the first option, later options are joined with "&".
             QueryURLBase = EntityBaseURL + "?$inlinecount=allpages";
             testName = Shared.ODataTestNames.InlineCount;
-            testTile = "Verify that $inlinecount is working for selected entity";
+            testTitle = "Verify that $inlinecount is working for selected entity";
             // The fields above are set even when the test is inactive. In that case the list is
             // returned without a new entry.
-            if (ISAvtiveTest)
+            if (IsActiveTest)
             {
                     // For example, ".../Orders" becomes ".../Orders?$inlinecount=allpages&$top=1"
                     // before mapping.

@@ -12,7 +12,7 @@ namespace ODataRegression.Framework.Core.Factories
     {
         public override List<ODataTest> CreateTestList()
         {
-            if (ISAvtiveTest)
+            if (IsActiveTest)
             {
 
                 maxTestGenerationCount = GetMaxTestGenerationCount();
@@ -65,7 +65,7 @@ namespace ODataRegression.Framework.Core.Factories
 
                 testName = ODataTestNames.OrderBy;
 
-                testTile = "Verify that $orderby is working for selected entity";
+                testTitle = "Verify that $orderby is working for selected entity";
             }
     }
 }

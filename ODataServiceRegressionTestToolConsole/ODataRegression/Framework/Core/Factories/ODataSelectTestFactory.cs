@@ -29,11 +29,11 @@ namespace ODataRegression.Framework.Core.Factories
             EntityBaseURL = entitySet.URL;
             QueryURLBase = EntityBaseURL + "?$select=";
             testName = Shared.ODataTestNames.Select;
-            testTile = "Verify that $select is working for selected entity";
+            testTitle = "Verify that $select is working for selected entity";
 
             var result = string.Empty;
 
-            if (ISAvtiveTest)
+            if (IsActiveTest)
             {
                     maxTestGenerationCount = GetMaxTestGenerationCount();
                     // create test for individual properties

@@ -18,10 +18,10 @@ namespace ODataRegression.Framework.Core.Factories
 
             testName = ODataTestNames.Skip;
 
-            testTile = "Verify that $skip is working for selected entity";
+            testTitle = "Verify that $skip is working for selected entity";
 
 
-            if (ISAvtiveTest)
+            if (IsActiveTest)
             {
                 FinalQueryURL = QueryURLBase + "&$top=1";
 

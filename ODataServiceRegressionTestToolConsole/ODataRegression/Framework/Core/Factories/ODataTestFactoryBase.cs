@@ -1,6 +1,6 @@
 /*
  * Base of every test factory. ODataTestBatch creates each class whose direct base this is with
- * (serviceRoot, serviceBusinessName, entitySet); the factory sets testName, testTile and
+ * (serviceRoot, serviceBusinessName, entitySet); the factory sets testName, testTitle and
  * FinalQueryURL, and each base CreateTestList call adds one test for the current FinalQueryURL.
  */
 using System;
@@ -31,7 +31,7 @@ namespace ODataRegression.Framework.Core.Factories
 
         protected ODataTestNames testName;
 
-        protected string testTile;
+        protected string testTitle;
 
         protected string verificationToken;
 
@@ -44,7 +44,7 @@ namespace ODataRegression.Framework.Core.Factories
         /// <summary>
         /// true when the config switches the current test on
         /// </summary>
-        protected bool ISAvtiveTest
+        protected bool IsActiveTest
         {
             get { return TestConfigReader.RequestedODataTest.ContainsKey(testName); }
         }
@@ -65,7 +65,7 @@ namespace ODataRegression.Framework.Core.Factories
         /// <returns>Returns list of ODataTest</returns>
         public virtual List<ODataTest> CreateTestList()
         {
-            testList.Add(new ODataTest(testName, testTile, FinalQueryURL, ServiceName,
+            testList.Add(new ODataTest(testName, testTitle, FinalQueryURL, ServiceName,
                 entitySet == null ? null : entitySet.CollectionName));
             return testList;
         }

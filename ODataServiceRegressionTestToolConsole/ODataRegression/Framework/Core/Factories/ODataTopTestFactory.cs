@@ -18,10 +18,10 @@ namespace ODataRegression.Framework.Core.Factories
 
             testName = ODataTestNames.Top;
 
-            testTile = "Verify that $top is working for selected entity";
+            testTitle = "Verify that $top is working for selected entity";
 
 
-            if (ISAvtiveTest)
+            if (IsActiveTest)
             {
 
                 FinalQueryURL = QueryURLBase + "?$top=1";

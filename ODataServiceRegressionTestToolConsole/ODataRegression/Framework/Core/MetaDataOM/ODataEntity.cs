@@ -81,7 +81,7 @@ namespace ODataRegression.Framework.Core.MetaDataOM
         /// <returns></returns>
         public string GetSupportedPropertyList(ODataTestNames testName)
         {
-            string temp = null;
+            string supportedPropertyList = null;
             
             // test-specific checks to determine Edm type of data supported to include in the test cases
             List<string> unsupportedTypes = new List<string>();
@@ -107,20 +107,20 @@ namespace ODataRegression.Framework.Core.MetaDataOM
                 // "Id,Title,Photo".
                 if (!unsupportedTypes.Contains(property.Type))
                 {
-                    if (string.IsNullOrEmpty(temp))
+                    if (string.IsNullOrEmpty(supportedPropertyList))
                     {
-                        temp = property.Name;
+                        supportedPropertyList = property.Name;
                     }
                     else
                     {
-                        temp += ("," + property.Name);
+                        supportedPropertyList += ("," + property.Name);
                     }
                 }
             }
 
             // Null when no property survives, for example OrderBy on an entity whose properties
             // are all strings or binaries.
-            return temp;
+            return supportedPropertyList;
         }
 
         public ODataEntity(string name, string entityCollectionName, XElement entityMetadata)
@@ -145,8 +145,8 @@ namespace ODataRegression.Framework.Core.MetaDataOM
                         {
                             // Takes the first attribute's value whatever its name; a key child
                             // with no attributes makes the index throw.
-                            string index = key.Attributes().ToList()[0].Value;
-                            keyBag.Add(index, index);
+                            string keyName = key.Attributes().ToList()[0].Value;
+                            keyBag.Add(keyName, keyName);
                         }
                         break;
                     case "Property":

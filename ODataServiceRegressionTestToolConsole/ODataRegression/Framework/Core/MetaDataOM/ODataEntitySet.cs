@@ -83,23 +83,23 @@ namespace ODataRegression.Framework.Core.MetaDataOM
 
             //reading XML meta data
             //reading ComplexType and EntityType node
-            var DataServices = serviceMetadata.Elements().First().Elements().First();
+            var typeSchema = serviceMetadata.Elements().First().Elements().First();
             // The first child of the root's first child is searched for type definitions. The
             // second child of that same element is searched for entity sets.
-            var complexType = serviceMetadata.Elements().First().Elements().ToList()[1];
+            var containerSchema = serviceMetadata.Elements().First().Elements().ToList()[1];
 
             //reading EntityContainer node
-            var complexType1 = complexType.Elements().ToList()[0];
+            var entityContainer = containerSchema.Elements().ToList()[0];
 
             //finding the entity set from the list of entitysets
             bool nodefoundflag = false;
             // An element matches only if its local name is EntitySet and any one of its attribute
             // values equals collectionName.
-            foreach (var eSet in complexType1.Elements())
+            foreach (var eSet in entityContainer.Elements())
             {
-                foreach (var eRibute in eSet.Attributes())
+                foreach (var attribute in eSet.Attributes())
                 {
-                    if(eSet.Name.LocalName=="EntitySet" && eRibute.Value==collectionName)
+                    if(eSet.Name.LocalName=="EntitySet" && attribute.Value==collectionName)
                     {
                         //entity set found
                         entityName = eSet.Attributes().ToList()[1].Value;
@@ -121,16 +121,16 @@ namespace ODataRegression.Framework.Core.MetaDataOM
             // The flag is reset so the second search starts fresh.
             nodefoundflag = false;
 
-            foreach (var CT in DataServices.Elements())
+            foreach (var typeNode in typeSchema.Elements())
             {
-                foreach (var attrib in CT.Attributes())
+                foreach (var attrib in typeNode.Attributes())
                 {
                     // Any attribute value equal to entityName counts, not only a name attribute,
                     // and the first such element is used.
                     if (attrib.Value == entityName)
                     {
                         nodefoundflag = true;
-                        entitynode = CT;
+                        entitynode = typeNode;
                         break;
                     }
                 }

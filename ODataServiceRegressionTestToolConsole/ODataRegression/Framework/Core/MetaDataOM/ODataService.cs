@@ -52,12 +52,12 @@ namespace ODataRegression.Framework.Core.MetaDataOM
 
         private string GetServiceUrl(string serviceRoot)
         {
-            string AllRecordsUrl = serviceRoot;
-            if (!AllRecordsUrl.EndsWith("/"))
+            string serviceUrl = serviceRoot;
+            if (!serviceUrl.EndsWith("/"))
             {
-                AllRecordsUrl = AllRecordsUrl + "/";
+                serviceUrl = serviceUrl + "/";
             }
-            return AllRecordsUrl;
+            return serviceUrl;
         }
 
         /// <summary>
@@ -85,7 +85,7 @@ namespace ODataRegression.Framework.Core.MetaDataOM
 
             ODataTestResult testResult = HTTPHelpers.ExecuteGet(serviceMetadataURI, false);
 
-            if (testResult.expection == null)
+            if (testResult.exception == null)
             {
                 using (testResult.webResp)
                 using (XmlReader reader = System.Xml.XmlReader.Create(testResult.webResp.GetResponseStream()))
@@ -97,7 +97,7 @@ namespace ODataRegression.Framework.Core.MetaDataOM
 
                 testResult = HTTPHelpers.ExecuteGet(serviceURI, false);
 
-                if (testResult.expection == null)
+                if (testResult.exception == null)
                 {
 
                     using (testResult.webResp)
@@ -108,12 +108,12 @@ namespace ODataRegression.Framework.Core.MetaDataOM
                 }
                 else
                 {
-                    throw testResult.expection;
+                    throw testResult.exception;
                 }
             }
             else
             {
-                throw testResult.expection;
+                throw testResult.exception;
             }
 
 

@@ -19,7 +19,7 @@ namespace ODataRegression.Framework.Core.Shared
             var EndTime = DateTime.Now;
             var StartTime = DateTime.Now;
            
-            cert = CertificateHalper.GetClientCertificate(TestConfigReader.TestEngineSettings[TestEngineSettingsTypes.UserName]);
+            cert = CertificateHelper.GetClientCertificate(TestConfigReader.TestEngineSettings[TestEngineSettingsTypes.UserName]);
             var TraceOnly = Convert.ToBoolean(TestConfigReader.TestEngineSettings[TestEngineSettingsTypes.TraceOnly]);
             
             var ResponceText = string.Empty;
@@ -81,10 +81,10 @@ namespace ODataRegression.Framework.Core.Shared
             webrequest.Timeout = Convert.ToInt32(TestConfigReader.TestEngineSettings[TestEngineSettingsTypes.TestTimeOut]);
             webrequest.UseDefaultCredentials = true;
             webrequest.UserAgent = "Mozilla/4.0 (compatible; MSIE 8.0)";
-            cert = CertificateHalper.GetClientCertificate(TestConfigReader.TestEngineSettings[TestEngineSettingsTypes.UserName]);
+            cert = CertificateHelper.GetClientCertificate(TestConfigReader.TestEngineSettings[TestEngineSettingsTypes.UserName]);
             if (cert != null) webrequest.ClientCertificates.Add(cert); else
             {
-                foreach (X509Certificate c in CertificateHalper.GetClientCertificates())
+                foreach (X509Certificate c in CertificateHelper.GetClientCertificates())
                 {
                     webrequest.ClientCertificates.Add(c);
                 }
@@ -127,7 +127,7 @@ namespace ODataRegression.Framework.Core.Shared
             webrequest.Timeout = 240000;
             webrequest.UseDefaultCredentials = true;
             webrequest.UserAgent = "Mozilla/4.0 (compatible; MSIE 8.0)";
-            foreach (X509Certificate c in CertificateHalper.GetClientCertificates())
+            foreach (X509Certificate c in CertificateHelper.GetClientCertificates())
             {
                 webrequest.ClientCertificates.Add(c);
            

@@ -58,7 +58,7 @@ namespace ODataRegression.Framework.Core.Shared
         /// <summary>
         /// end time of the test
         /// </summary>
-        public DateTime EndTIme;
+        public DateTime EndTime;
 
         /// <summary>
         /// http status code
@@ -66,9 +66,9 @@ namespace ODataRegression.Framework.Core.Shared
         public string statusCode;
 
         /// <summary>
-        /// http excpeiton if any
+        /// http exception if any
         /// </summary>
-        public Exception expection;
+        public Exception exception;
         #endregion
 
         #region ctor
@@ -76,20 +76,19 @@ namespace ODataRegression.Framework.Core.Shared
         /// Creates an instance of ODataTestREsult
         /// </summary>
         /// <param name="startTime">start time of the test</param>
-        /// <param name="EndTIme">end time of the test</param>
+        /// <param name="endTime">end time of the test</param>
         /// <param name="statusCode">http status code</param>
-        /// <param name="expection">excpetion if any</param>
+        /// <param name="exception">exception if any</param>
         /// <param name="webResp">http responce</param>
-        public ODataTestResult(DateTime startTime, DateTime EndTIme, string statusCode, Exception expection,HttpWebResponse webResp = null)
+        public ODataTestResult(DateTime startTime, DateTime endTime, string statusCode, Exception exception,HttpWebResponse webResp = null)
         {
-            // startTime differs from the field name by case, so no "this." is needed here.
+            // The times differ from their field names by case, so no "this." is needed here.
             StartTime = startTime;
-            // The EndTIme parameter has the same name as its field, so "this." picks the field.
-            this.EndTIme = EndTIme;
+            EndTime = endTime;
             // Only the reference is stored; the response is neither read nor closed here.
             this.webResp = webResp;
             // This may be null when the request raised no exception.
-            this.expection = expection;
+            this.exception = exception;
             // The status code is kept as the caller's string and is not parsed.
             this.statusCode = statusCode;
         }

@@ -169,7 +169,7 @@ namespace ODataRegression.Framework.Core.Shared
         }
 
 
-        public static void Intit(string xmlConfigFile)
+        public static void Init(string xmlConfigFile)
         {
             if (!isInitComplete)
             {

@@ -32,7 +32,7 @@ namespace ODataRegression.Framework.Core.Shared
 
         public TestEngine(string configFile)
         {
-            TestConfigReader.Intit(configFile);
+            TestConfigReader.Init(configFile);
             logger = new Logger(TestConfigReader.TestEngineSettings[TestEngineSettingsTypes.LogFileName]);
         }
 
@@ -112,7 +112,7 @@ namespace ODataRegression.Framework.Core.Shared
                     {
                         results.Add(new KeyValuePair<ODataTest, ODataTestResult>(test, result));
                     }
-                    LogException(result.expection);
+                    LogException(result.exception);
                 }
                 catch (Exception ex)
                 {
@@ -162,8 +162,8 @@ namespace ODataRegression.Framework.Core.Shared
                 new XAttribute("Status", run.Value.statusCode ?? string.Empty),
                 new XAttribute("ResultType", run.Value.actualResultType),
                 new XAttribute("StartTime", run.Value.StartTime.ToString("s")),
-                new XAttribute("EndTime", run.Value.EndTIme.ToString("s")),
-                new XAttribute("Exception", run.Value.expection == null ? string.Empty : run.Value.expection.Message),
+                new XAttribute("EndTime", run.Value.EndTime.ToString("s")),
+                new XAttribute("Exception", run.Value.exception == null ? string.Empty : run.Value.exception.Message),
                 new XAttribute("Response", run.Value.TrimmedResponceString ?? string.Empty))));
 
             new XDocument(new XElement("TestResults", summary, resultList)).Save(fileName);

@@ -12,7 +12,7 @@ namespace ODataRegression.Framework.Core.Shared
     /// <summary>
     /// class containing helper methods for certificate testing
     /// </summary>
-    public class CertificateHalper
+    public class CertificateHelper
     {
         /// <summary>
         /// contains A509 certificate
