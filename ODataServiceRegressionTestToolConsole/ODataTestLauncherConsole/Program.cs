@@ -23,7 +23,7 @@ namespace ODataTestLauncherConsole
 
             // Start engine
             TestEngine engine = new TestEngine(configFilePathName);
-            TimeSpan ts = engine.ExecuteTest();
+            engine.ExecuteTest();
             //Print results
             engine.SaveResultAsXML(outXMLFileName);
             bool reportCreated = ODataTestLauncherConsole.ProgramHelper.CreateExcelReport(outXMLFileName, outExcelFile);

@@ -14,14 +14,11 @@ namespace ODataTestLauncherConsole
            XmlDocument doc = new XmlDocument();
            doc.Load(InputXMLFile);
 
-           // Load all result nodes
-           XmlNodeList resultNodeList = doc.DocumentElement.SelectNodes(@"//Results/Result");
            // Load execution summary attributes
            XmlNode ExecutionSummaryAttr = doc.DocumentElement.SelectSingleNode(@"//ExecutionSummary");
 
            int total = Convert.ToInt32(ExecutionSummaryAttr.Attributes["TotalTestCount"].Value);
            int passed = Convert.ToInt32(ExecutionSummaryAttr.Attributes["Passed"].Value);
-           int failed = Convert.ToInt32(ExecutionSummaryAttr.Attributes["Error"].Value);
            int error = total - passed;
 
            double passPercentage = (100.0) * (Convert.ToDouble(passed) / Convert.ToDouble(total));
@@ -88,7 +85,7 @@ namespace ODataTestLauncherConsole
                                 }
                         }
                         Console.SetCursorPosition(cursorLeft, cursorTop);
-                        Console.Write(string.Format("Generating Excel Report : {0:0.00}%    ", (double)i / (double)resultNodeList.Count * 100));
+                        Console.Write(string.Format("Generating Excel Report : {0:0.00}%    ", (double)i / resultNodeList.Count * 100));
                     }
                     cell.Worksheet.Rows.RowHeight = 15;
                 }

@@ -136,17 +136,17 @@ namespace ODataTestLauncherUI
             // any other extension opens with its shell association.
             if (path.ToUpper().EndsWith(".XML"))
             {
-                System.Diagnostics.Process p = System.Diagnostics.Process.Start("iexplore.exe", path);
+                System.Diagnostics.Process.Start("iexplore.exe", path);
             }
             else
             {
-                System.Diagnostics.Process p = System.Diagnostics.Process.Start(path);
+                System.Diagnostics.Process.Start(path);
             }
         }
 
         private void btnErrorLog_Click(object sender, EventArgs e)
         {
-            System.Diagnostics.Process p = System.Diagnostics.Process.Start("Error.log");
+            System.Diagnostics.Process.Start("Error.log");
         }
     }
 }

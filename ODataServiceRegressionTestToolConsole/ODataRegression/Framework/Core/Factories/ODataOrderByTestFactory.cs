@@ -17,8 +17,6 @@ namespace ODataRegression.Framework.Core.Factories
 
                 maxTestGenerationCount = GetMaxTestGenerationCount();
 
-                string inputParameters = string.Empty;
-
                 foreach (ODataEntityProperty item in entitySet.Entity.Properties)
                 {
                     FinalQueryURL = QueryURLBase + item.Name + "&$top=1";

@@ -31,8 +31,6 @@ namespace ODataRegression.Framework.Core.Factories
             testName = Shared.ODataTestNames.Select;
             testTitle = "Verify that $select is working for selected entity";
 
-            var result = string.Empty;
-
             if (IsActiveTest)
             {
                     maxTestGenerationCount = GetMaxTestGenerationCount();

@@ -137,8 +137,7 @@ namespace ODataRegression.Framework.Core.MetaDataOM
             {
                 // Matching on the local name means the element's namespace does not affect which
                 // branch runs.
-                string pattern = item.Name.LocalName;
-                switch (pattern)
+                switch (item.Name.LocalName)
                 {
                     case "Key":
                         foreach (var key in item.Elements())

@@ -93,8 +93,6 @@ namespace ODataRegression.Framework.Core.MetaDataOM
                     serviceMetadata = XElement.Load(reader);
                 }
 
-                testResult = null;
-
                 testResult = HTTPHelpers.ExecuteGet(serviceURI, false);
 
                 if (testResult.exception == null)

@@ -34,8 +34,7 @@ namespace ODataRegression.Framework.Core.Shared
                     ODataFeedDownLoadTool.ODataReader feedReader = null;
                     System.Exception lEx;
                     var fileName =  Guid.NewGuid().ToString() + ".txt";
-                    var serviceUrl = url;
-                    feedReader = new ODataFeedDownLoadTool.ODataReader(serviceUrl, cert );
+                    feedReader = new ODataFeedDownLoadTool.ODataReader(url, cert );
                     lEx=feedReader.SaveAsText(fileName, '|');
                     StartTime = feedReader.StartTime;
                     EndTime = feedReader.EndTime;
@@ -49,10 +48,9 @@ namespace ODataRegression.Framework.Core.Shared
                 }
                 catch (Exception ex)
                 {
-                    var Error = ex;
                     ConsoleLogger.LogException(ex);
                     Status = "ERROR";
-                    tr = new ODataTestResult(StartTime, EndTime, Status, Error);
+                    tr = new ODataTestResult(StartTime, EndTime, Status, ex);
             
                 }
             }

@@ -13,9 +13,6 @@ namespace ODataRegression.Framework.Core.Shared
             object[] arguments;
 
             string methodName = string.Empty;
-            string inputArguments = string.Empty;
-
-            string resultString;
 
             string currentString = inputString;
 
@@ -30,11 +27,11 @@ namespace ODataRegression.Framework.Core.Shared
                     arguments[i] = item.Attributes[i].Value;
                 }
 
-                resultString = (string)item.LocalName;
+                methodName = item.LocalName;
 
 
                 currentString = (string)type.InvokeMember(
-                    resultString,
+                    methodName,
                     System.Reflection.BindingFlags.InvokeMethod |
                     System.Reflection.BindingFlags.Instance |
                     System.Reflection.BindingFlags.Public,

@@ -36,14 +36,10 @@ namespace ODataRegression.Framework.Core.Shared
 
                     XmlNode testTypes = configXML.DocumentElement.SelectSingleNode(xpathTestTypeSettings);
 
-                    XmlNode testType;
-
-                    foreach (XmlNode testTypeTemp in testTypes.ChildNodes)
+                    foreach (XmlNode testType in testTypes.ChildNodes)
                     {
-                        if (testTypeTemp.NodeType == XmlNodeType.Element)
+                        if (testType.NodeType == XmlNodeType.Element)
                         {
-                            testType = testTypeTemp;
-
                             if (Convert.ToBoolean(testType.InnerText))
                             {
                                 RequestedODataTest.Add(

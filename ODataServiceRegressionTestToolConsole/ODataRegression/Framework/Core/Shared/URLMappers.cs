@@ -38,14 +38,6 @@ namespace ODataRegression.Framework.Core.Shared
         /// <returns>Returns the updated URL</returns>   
         public static string ApplyConfigMappingActions(string url)
         {
-           System.Type type = typeof(string);
-           var input = string.Empty;
-           var output = string.Empty;
-
-           if (!url.Contains("$metadata") && !url.Contains("$count") && !url.ToUpper().EndsWith(".SVC/") && !url.Contains("?"))
-           {
-           }
-
                 // Actions run in configuration order, and each one receives the URL produced by
                 // the one before it.
                 foreach (XmlNode action in urlMappingActions)
