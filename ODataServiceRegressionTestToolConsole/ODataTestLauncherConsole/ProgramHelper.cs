@@ -107,13 +107,13 @@ namespace ODataTestLauncherConsole
            {
                Directory.CreateDirectory("TestResults");
            }
-           String ticks = DateTime.Now.ToString("s").Replace("-", "").Replace(":", "").Replace(" ", "");
+           String timestamp = DateTime.Now.ToString("s").Replace("-", "").Replace(":", "").Replace(" ", "");
 
            string outXMLFileName = string.Empty;
 
            outXMLFileName = configName.Replace("TestConfigs\\", "TestResults\\");
            outXMLFileName = outXMLFileName.Replace("TestConfig", "TestResult");
-           outXMLFileName = outXMLFileName.Replace(".xml", "." + ticks + ".xml");
+           outXMLFileName = outXMLFileName.Replace(".xml", "." + timestamp + ".xml");
            return outXMLFileName;
        }
     }
